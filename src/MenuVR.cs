@@ -45,13 +45,13 @@ public class MenuVR : MonoBehaviour {
 
 	private Ray ray;
 
-	private float ucSaniyeSonrasi, fark;
+	private float waitingEndTime, fark;
 
 	// Update is called once per frame
 	void Update () {
 		obj_CanvasExit.transform.LookAt (this.transform);
 		if (isProgressStart) {
-			fark = ucSaniyeSonrasi - Time.time;
+			fark = waitingEndTime - Time.time;
 			// fark is the seconds left; with a 2 s wait and 0.5 s left, the fill is 0.75.
 			img.fillAmount = (WaitingTime - fark) / WaitingTime;
 			if (fark < 0f) {
@@ -87,13 +87,13 @@ public class MenuVR : MonoBehaviour {
 	{
 		isProgressStart = true;
 		// Calling again restarts the full wait.
-		ucSaniyeSonrasi = Time.time + WaitingTime;
+		waitingEndTime = Time.time + WaitingTime;
 	}
 
 	public void ProgressDefault()
 	{
 		img.fillAmount = 0f;
-		ucSaniyeSonrasi = 0f;
+		waitingEndTime = 0f;
 		isProgressStart = false;
 	}
 
