@@ -40,7 +40,7 @@ public class MenuVR : MonoBehaviour {
 		obj_CanvasExit = GameObject.Find ("Canvas Exit");
 		GameObject.Find("Exit").transform.Rotate (0, 180, 180);
 	}
-	private UnityEngine.LineRenderer line;
+	private LineRenderer line;
 	private bool isProgressStart = false;
 
 	private Ray ray;
